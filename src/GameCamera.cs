@@ -56,8 +56,8 @@ public class GameCamera : MonoBehaviour {
   }
 
   void FixedUpdate() {
-    // Follow is skipped in SelectLevel, leaving the camera to pan and zoom controls there.
-    if(LevelManager.instance.state != GameStates.SelectLevel && target != null) {
+    // Follow is skipped while editing, leaving the camera to pan and zoom controls there.
+    if(LevelManager.instance.state != GameStates.Editing && target != null) {
       Vector3 newCamPos = transform.position;
       Vector3 offset = new Vector3 (0, -1.5f, 0);
       // Moves a fraction of the gap each step, giving an eased approach; z is kept so zoom is

@@ -54,7 +54,7 @@ public class GameCameraControls : MonoBehaviour {
   }
 
   void Update () {
-    if(LevelManager.instance.state == GameStates.SelectLevel) {
+    if(LevelManager.instance.state == GameStates.Editing) {
       if(selectedSpawnable != null) {
         spawnableControls.transform.position = selectedSpawnable.transform.position;
         spawnableControls.SetActive (true);

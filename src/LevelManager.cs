@@ -129,10 +129,12 @@ public class LevelManager : MonoBehaviour
         {
             if (Time.timeScale > 0.25f)
             {
+                Time.timeScale -= Time.unscaledDeltaTime;
             }
         }
         else
         {
+            Time.timeScale = 1f;
         }
     }
 

@@ -78,7 +78,7 @@ public class ScissorFist : PlaceableTool
             Reset();
         }
 
-        if (LevelManager.instance.state == GameStates.Placing && !locked)
+        if (LevelManager.instance.state == GameStates.Editing && !locked)
         {
             Lock();
         }
