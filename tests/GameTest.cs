@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the player afresh: the engine stand-in reset, the game's static fields as they
+/// were before any test, a new data folder, and the log and console kept for its assertions.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    static Dictionary<FieldInfo, object> statics;
+
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly List<string> log = new List<string>();
+    protected readonly StringWriter console = new StringWriter();
+    readonly TextWriter realConsole = Console.Out;
+
+    protected GameTest()
+    {
+        RestoreStatics();
+        Engine.Reset();
+        Application.persistentDataPath = data;
+        Application.logMessageReceived += Record;
+        Console.SetOut(console);
+    }
+
+    void Record(string condition, string stackTrace, LogType type)
+    {
+        log.Add(type == LogType.Exception ? "Exception: " + condition : condition);
+    }
+
+    static void RestoreStatics()
+    {
+        IEnumerable<FieldInfo> fields = typeof(LevelManager).Assembly.GetTypes()
+            .Where(t => !t.IsGenericTypeDefinition)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly);
+        if (statics == null)
+        {
+            statics = fields.ToDictionary(f => f, f => f.GetValue(null));
+            return;
+        }
+        foreach (KeyValuePair<FieldInfo, object> pair in statics) pair.Key.SetValue(null, pair.Value);
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Record;
+        Console.SetOut(realConsole);
+        Engine.Reset();
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+    }
+
+    protected void Start(string scene, bool signIn = false) { Host.Start(scene, data, signIn); }
+    protected static void Frames(int count) { Engine.Run(count); }
+    protected bool Logged(string text) { return log.Any(line => line.Contains(text)); }
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    protected static GameObject Named(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(go => go.name == name);
+    }
+
+    /// <summary>Runs frames until the condition holds, failing after the limit.</summary>
+    protected static void Until(Func<bool> condition, int limit = 3000)
+    {
+        for (int i = 0; i < limit; i++)
+        {
+            if (condition()) return;
+            Engine.Step();
+        }
+        Assert.True(condition(), "condition not met within " + limit + " frames");
+    }
+
+    protected void NoExceptions()
+    {
+        Assert.DoesNotContain(log, line => line.StartsWith("Exception", StringComparison.Ordinal));
+    }
+}
