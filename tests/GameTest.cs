@@ -58,6 +58,50 @@ public abstract class GameTest : IDisposable
     }
 
     protected void Start(string scene, bool signIn = false) { Host.Start(scene, data, signIn); }
+
+    /// <summary>A tap of the mouse button where the pointer is.</summary>
+    protected static void Tap()
+    {
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        Input.SetMouseButton(0, false);
+        Engine.Step();
+    }
+
+    protected static void Click(string name) { Host.Click(name); }
+
+    protected static bool Shown(CanvasGroup group) { return group.alpha >= 1f && group.interactable; }
+
+    protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    /// <summary>From the title to the main menu, the intro already seen.</summary>
+    protected void OpenMenu(bool signIn = false)
+    {
+        PlayerPrefs.SetInt(PlayerPrefsKeys.INTRO_PLAYED, 1);
+        Start("Title", signIn);
+        Tap();
+        Until(() => MainMenu.instance != null && Shown(MainMenu.instance.mainMenu));
+    }
+
+    /// <summary>From the main menu's play button to the pack screen, offline unless signed in.</summary>
+    protected void OpenPacks(bool signIn = false)
+    {
+        OpenMenu(signIn);
+        Click("Play");
+        if (!signIn)
+        {
+            Until(() => Shown(MainMenu.instance.cantConnect));
+            Click("Continue Offline");
+        }
+        Until(() => Shown(MainMenu.instance.packSelection));
+    }
+
+    /// <summary>Moves the pointer onto a point of the world as the main camera shows it.</summary>
+    protected static void Point(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+    }
     protected static void Frames(int count) { Engine.Run(count); }
     protected bool Logged(string text) { return log.Any(line => line.Contains(text)); }
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
