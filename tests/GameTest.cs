@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         RestoreStatics();
         Engine.Reset();
         Application.persistentDataPath = data;
+        UnityEngine.Random.InitState(1);
         Application.logMessageReceived += Record;
         Console.SetOut(console);
     }
@@ -96,6 +97,12 @@ public abstract class GameTest : IDisposable
         Until(() => Shown(MainMenu.instance.packSelection));
     }
 
+    /// <summary>Waits for a scene load through the scene manager to finish, black fade and all.</summary>
+    protected void Loaded(string scene)
+    {
+        Until(() => Scene == scene && (SceneManagerSingleton.instance == null || SceneManagerSingleton.instance.blackFadeGroup.alpha <= 0f));
+    }
+
     /// <summary>Moves the pointer onto a point of the world as the main camera shows it.</summary>
     protected static void Point(Vector3 world)
     {
@@ -112,14 +119,14 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Runs frames until the condition holds, failing after the limit.</summary>
-    protected static void Until(Func<bool> condition, int limit = 3000)
+    protected void Until(Func<bool> condition, int limit = 3000)
     {
         for (int i = 0; i < limit; i++)
         {
             if (condition()) return;
             Engine.Step();
         }
-        Assert.True(condition(), "condition not met within " + limit + " frames");
+        Assert.True(condition(), "condition not met within " + limit + " frames; last logged:\n" + string.Join("\n", log.Skip(log.Count - 12)));
     }
 
     protected void NoExceptions()

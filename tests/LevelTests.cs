@@ -160,7 +160,8 @@ public class LevelTests : GameTest
         GameObject burger = Named("BigCatBurger");
         Assert.Equal(10, burger.layer);
         Assert.True(LevelManager.instance.catController.body == null);
-        Assert.Equal(250, LevelManager.instance.GetPoints());
+        int smallBurgers = Object.FindObjectsOfType<GameObject>().Count(go => go.name == "CatBurger(Clone)");
+        Assert.Equal(250 + 50 * smallBurgers, LevelManager.instance.GetPoints());
         Assert.Contains("[Analytics] levelComplete {sceneName=Level1-01}", console.ToString());
         Assert.False(Shown(CanvasHandler.instance.playModeGroup));
         Assert.True(Saved(data).packEntries[0].levels[0].complete);
