@@ -101,6 +101,8 @@ public abstract class GameTest : IDisposable
     protected void Loaded(string scene)
     {
         Until(() => Scene == scene && (SceneManagerSingleton.instance == null || SceneManagerSingleton.instance.blackFadeGroup.alpha <= 0f));
+        // The fade's last step ends the load one frame after the black is gone.
+        Engine.Step();
     }
 
     /// <summary>Moves the pointer onto a point of the world as the main camera shows it.</summary>
