@@ -53,4 +53,79 @@ public class PrototypeTests : GameTest
         Assert.Equal(1, Object.FindObjectsOfType<KittyPart>().Count(p => p.name == "body"));
         NoExceptions();
     }
+
+    [Fact]
+    public void PrototypeToolsSnapToTheGridTurnInStepsAndEditRebuildsTheLevel()
+    {
+        Start("Prototype01");
+        CameraFollow follow = Find<CameraFollow>();
+        Assert.True(follow.goalPointer.GetComponent<Image>().enabled);
+        Assert.False(Find<Instructions>().GetComponent<Renderer>().enabled);
+
+        Aim("FlameIcon");
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        FlamethrowerOld flamethrower = Find<FlamethrowerOld>();
+        Assert.Same(Find<LevelManagerOld>().levelB.transform, flamethrower.transform.parent);
+        Point(new Vector3(101.3f, 2.7f, 0f));
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+        Assert.Equal(new Vector3(101f, 2.5f, 0f), flamethrower.transform.position);
+        Frames(1);
+        Assert.True(follow.spawnableControls.activeSelf);
+
+        Aim("rotateArrows");
+        Vector3 pointer = Input.mousePosition;
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Input.SetMousePosition(pointer + new Vector3(0f, 40f, 0f));
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+        Assert.Equal(22.5f, flamethrower.transform.eulerAngles.z, 3);
+
+        Vector3 camera = Camera.main.transform.position;
+        Input.SetMousePosition(new Vector3(900f, 600f, 0f));
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Input.SetMousePosition(new Vector3(800f, 600f, 0f));
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+        Assert.Equal(camera.x + 5f, Camera.main.transform.position.x, 3);
+
+        KittyPart body = Object.FindObjectsOfType<KittyPart>().Single(p => p.name == "body");
+        Click("EditPlay");
+        Assert.Equal(CameraFollow.GameStatesOld.Playing, follow.getState());
+        Assert.Same(follow.stopSprite, follow.editPlayImage.sprite);
+        Frames(1);
+        Assert.True(Find<Instructions>().GetComponent<Renderer>().enabled);
+        Assert.True(Named("PlayingBadge").GetComponent<Image>().enabled);
+        Click("EditPlay");
+        Frames(1);
+        Assert.Equal(CameraFollow.GameStatesOld.Editing, follow.getState());
+        Assert.True(body == null);
+
+        body = Object.FindObjectsOfType<KittyPart>().Single(p => p.name == "body");
+        Input.SetKey(KeyCode.R, true);
+        Frames(1);
+        Assert.True(body == null);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheOldFlamethrowerRoastsKittyPartsInItsFlame()
+    {
+        Start("Prototype01");
+        Point(new Vector3(100f, 2.5f, 0f));
+        Click("DragFlamethrower");
+        Assert.Equal(new Vector3(100f, 2.5f, 0f), Find<FlamethrowerOld>().transform.position);
+        KittyPart body = Object.FindObjectsOfType<KittyPart>().Single(p => p.name == "body");
+        Input.SetKey(KeyCode.Space, true);
+        Frames(20);
+        Assert.True(body.getRoastedPercentage() > 0f);
+        Assert.True(body.GetComponent<Rigidbody2D>().velocity.y > 0f);
+        Assert.True(body.GetComponent<Renderer>().material.color.g < 1f);
+    }
 }
