@@ -16,7 +16,6 @@ namespace GooglePlayGames
 
         /// <summary>Stand-in setting: whether signing in succeeds on this machine.</summary>
         public static bool signInSucceeds;
-        public static bool DebugLogEnabled;
 
         bool authenticated;
         readonly SavedGameFolder savedGames = new SavedGameFolder();
@@ -233,6 +232,5 @@ namespace Com.Google.Android.Gms.Common.Api
     {
         public int StatusCode { get; private set; }
         public Status(int statusCode) { StatusCode = statusCode; }
-        public bool IsSuccess() { return StatusCode == 0; }
     }
 }

@@ -26,7 +26,6 @@ public class TouchKit : MonoBehaviour
     }
 
     public static void addGestureRecognizer(TKAbstractGestureRecognizer recognizer) { Instance.recognizers.Add(recognizer); }
-    public static void removeGestureRecognizer(TKAbstractGestureRecognizer recognizer) { Instance.recognizers.Remove(recognizer); }
 
     void Update()
     {

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float frameTime, unscaledTimeValue, frameDelta, unscaledDelta, fixedTimeValue, scale = 1f;
+        static float frameTime, frameDelta, unscaledDelta, fixedTimeValue, scale = 1f;
         static int frames;
         static bool inFixedStep;
 
@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public static float time { get { return inFixedStep ? fixedTimeValue : frameTime; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
-        public static float unscaledTime { get { return unscaledTimeValue; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float fixedTime { get { return fixedTimeValue; } }
         public static int frameCount { get { return frames; } }
@@ -36,7 +35,6 @@ namespace UnityEngine
             unscaledDelta = 1f / captureFramerate;
             frameDelta = unscaledDelta * scale;
             frameTime += frameDelta;
-            unscaledTimeValue += unscaledDelta;
             frames++;
         }
 
@@ -50,7 +48,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            frameTime = unscaledTimeValue = frameDelta = unscaledDelta = fixedTimeValue = 0f;
+            frameTime = frameDelta = unscaledDelta = fixedTimeValue = 0f;
             scale = 1f;
             frames = 0;
             inFixedStep = false;
@@ -72,7 +70,6 @@ namespace UnityEngine
 
         public static int width { get { return screenWidth; } }
         public static int height { get { return screenHeight; } }
-        public static float dpi { get { return 96f; } }
 
         public static Resolution[] resolutions
         {
@@ -100,7 +97,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -110,7 +106,7 @@ namespace UnityEngine
         static Vector3 pointer;
         static bool[] held = new bool[3], wasHeld = new bool[3], pressed = new bool[3], released = new bool[3];
         static HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
-        static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static Vector2 scrollFed, scrollThisFrame;
         static Touch[] fingers = new Touch[0];
 
@@ -121,9 +117,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return released[button]; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static int touchCount { get { return fingers.Length; } }
-        public static Touch[] touches { get { return (Touch[])fingers.Clone(); } }
         public static Touch GetTouch(int index) { return fingers[index]; }
 
         // Host side: what the player does between frames.
@@ -143,20 +137,16 @@ namespace UnityEngine
             }
             keysDown = new HashSet<KeyCode>(keys);
             keysDown.ExceptWith(lastKeys);
-            keysUp = new HashSet<KeyCode>(lastKeys);
-            keysUp.ExceptWith(keys);
             lastKeys = new HashSet<KeyCode>(keys);
             scrollThisFrame = scrollFed;
             scrollFed = Vector2.zero;
         }
 
-        internal static void EndFrame() { }
-
         internal static void Reset()
         {
             pointer = Vector3.zero;
             held = new bool[3]; wasHeld = new bool[3]; pressed = new bool[3]; released = new bool[3];
-            keys.Clear(); lastKeys.Clear(); keysDown.Clear(); keysUp.Clear();
+            keys.Clear(); lastKeys.Clear(); keysDown.Clear();
             scrollFed = scrollThisFrame = Vector2.zero;
             fingers = new Touch[0];
         }
@@ -217,66 +207,49 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Whole-number preferences, kept in PlayerPrefs.txt in the data folder.</summary>
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> values;
+        static Dictionary<string, int> values;
         static string loadedFrom;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
-        static Dictionary<string, object> Values
+        static Dictionary<string, int> Values
         {
             get
             {
                 string file = FilePath;
                 if (values != null && loadedFrom == file) return values;
-                values = new Dictionary<string, object>();
+                values = new Dictionary<string, int>();
                 loadedFrom = file;
                 if (File.Exists(file))
                 {
                     foreach (string line in File.ReadAllLines(file))
                     {
-                        string[] parts = line.Split('\t');
-                        if (parts.Length != 3) continue;
-                        string key = Unescape(parts[1]);
-                        if (parts[0] == "int") values[key] = int.Parse(parts[2], CultureInfo.InvariantCulture);
-                        else if (parts[0] == "float") values[key] = float.Parse(parts[2], CultureInfo.InvariantCulture);
-                        else values[key] = Unescape(parts[2]);
+                        int tab = line.LastIndexOf('\t');
+                        if (tab > 0) values[line.Substring(0, tab)] = int.Parse(line.Substring(tab + 1), CultureInfo.InvariantCulture);
                     }
                 }
                 return values;
             }
         }
 
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n"); }
-        static string Unescape(string s) { return s.Replace("\\n", "\n").Replace("\\t", "\t").Replace("\\\\", "\\"); }
+        public static int GetInt(string key) { return GetInt(key, 0); }
 
-        static T Get<T>(string key, T defaultValue)
+        public static int GetInt(string key, int defaultValue)
         {
-            object value;
-            return Values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
+            int value;
+            return Values.TryGetValue(key, out value) ? value : defaultValue;
         }
 
-        static void Set(string key, object value)
+        public static void SetInt(string key, int value)
         {
             Values[key] = value;
             Save();
         }
 
-        public static int GetInt(string key) { return Get(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {
@@ -287,13 +260,7 @@ namespace UnityEngine
         public static void Save()
         {
             List<string> lines = new List<string>();
-            foreach (KeyValuePair<string, object> entry in Values)
-            {
-                string type = entry.Value is int ? "int" : entry.Value is float ? "float" : "string";
-                string text = entry.Value is float ? ((float)entry.Value).ToString("R", CultureInfo.InvariantCulture)
-                    : entry.Value is int ? ((int)entry.Value).ToString(CultureInfo.InvariantCulture) : Escape((string)entry.Value);
-                lines.Add(type + "\t" + Escape(entry.Key) + "\t" + text);
-            }
+            foreach (KeyValuePair<string, int> entry in Values) lines.Add(entry.Key + "\t" + entry.Value.ToString(CultureInfo.InvariantCulture));
             File.WriteAllLines(FilePath, lines.ToArray());
         }
 

@@ -73,7 +73,6 @@ namespace UnityEngine
             }
             Broadcast("LateUpdate");
             ProcessDestroys();
-            Input.EndFrame();
         }
 
         public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
@@ -126,8 +125,6 @@ namespace UnityEngine
             GooglePlayGames.PlayGamesPlatform.Reset();
             TouchKit.Reset();
         }
-
-        internal static bool Building { get { return building > 0; } }
 
         static bool Live(GameObject go) { return go != null && !go.destroyed && !go.IsAsset && go.activeInHierarchy; }
 
@@ -213,9 +210,7 @@ namespace UnityEngine
             return all;
         }
 
-        internal static void Deactivating(GameObject go) { Deactivating(go, false); }
-
-        internal static void Deactivating(GameObject go, bool moved)
+        internal static void Deactivating(GameObject go)
         {
             foreach (GameObject g in Subtree(go))
                 foreach (Component c in g.components.ToArray())

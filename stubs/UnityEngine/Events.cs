@@ -38,8 +38,6 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
         }
 
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
-
         internal UnityEventBase CloneWith(Dictionary<Object, Object> map)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);

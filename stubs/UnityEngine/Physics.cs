@@ -36,10 +36,7 @@ namespace UnityEngine
         public float mass { get { return m_UseAutoMass ? AutoMass() : m_Mass; } set { m_Mass = value; } }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
         public float drag { get { return m_Drag; } set { m_Drag = value; } }
-        public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
         public Vector2 velocity { get { return linearVelocity; } set { linearVelocity = value; } }
-        /// <summary>Degrees per second.</summary>
-        public float angularVelocity { get { return spin; } set { spin = value; } }
         public Vector2 position { get { return transform.position; } }
 
         public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
@@ -63,11 +60,7 @@ namespace UnityEngine
             else torque += t;
         }
 
-        public void AddTorque(float t) { if (!m_IsKinematic) torque += t; }
-
         public void WakeUp() { }
-        public void Sleep() { }
-        public bool IsSleeping() { return false; }
 
         List<Collider2D> Colliders()
         {
@@ -251,21 +244,13 @@ namespace UnityEngine
     {
         public Rigidbody2D connectedBody;
         public float breakForce = float.PositiveInfinity;
-        public float breakTorque = float.PositiveInfinity;
-        public bool enableCollision;
     }
 
-    public sealed class HingeJoint2D : Joint2D
-    {
-        public Vector2 anchor;
-        public Vector2 connectedAnchor;
-    }
+    public sealed class HingeJoint2D : Joint2D { }
 
     public sealed class SpringJoint2D : Joint2D
     {
         public float distance = 1f;
-        public float frequency = 1f;
-        public float dampingRatio;
     }
 
     public sealed class SliderJoint2D : Joint2D
@@ -298,7 +283,6 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Vector2 relativeVelocity { get; internal set; }
@@ -309,7 +293,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
         static HashSet<long> ignored = new HashSet<long>();
@@ -327,8 +310,6 @@ namespace UnityEngine
         {
             if (ignore) ignored.Add(Key(collider1, collider2)); else ignored.Remove(Key(collider1, collider2));
         }
-
-        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return ignored.Contains(Key(collider1, collider2)); }
 
         static List<Collider2D> Active()
         {

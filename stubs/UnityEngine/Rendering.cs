@@ -12,7 +12,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
@@ -101,7 +100,6 @@ namespace UnityEngine
     {
         public Shader shader;
         public Color color = Color.white;
-        public Texture mainTexture;
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
         public Material(Shader shader) { this.shader = shader; }
@@ -110,25 +108,14 @@ namespace UnityEngine
         {
             shader = source.shader;
             color = source.color;
-            mainTexture = source.mainTexture;
             foreach (KeyValuePair<string, object> p in source.properties) properties[p.Key] = p.Value;
             name = source.name;
         }
 
-        T Get<T>(string key)
-        {
-            object value;
-            return properties.TryGetValue(key, out value) ? (T)value : default(T);
-        }
-
         public void SetTexture(string name, Texture value) { properties["tex:" + name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>("tex:" + name); }
         public void SetTextureOffset(string name, Vector2 value) { properties["offset:" + name] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get<Vector2>("offset:" + name); }
         public void SetTextureScale(string name, Vector2 value) { properties["scale:" + name] = value; }
-        public Vector2 GetTextureScale(string name) { return Get<Vector2>("scale:" + name); }
         public void SetFloat(string name, float value) { properties["float:" + name] = value; }
-        public float GetFloat(string name) { return Get<float>("float:" + name); }
     }
 
     public class Renderer : Component
@@ -140,7 +127,6 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; } }
 
         /// <summary>This renderer's own material, copied from the shared one on first use.</summary>
         public Material material
@@ -256,7 +242,6 @@ namespace UnityEngine
 
         public void Stop() { playing = false; position = 0f; }
         public void Pause() { playing = false; }
-        public void UnPause() { if (m_Clip != null) playing = true; }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 
@@ -296,7 +281,6 @@ namespace UnityEngine
         readonly HashSet<string> triggers = new HashSet<string>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public bool GetBool(string name) { return triggers.Contains(name); }
     }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; }
-        public int priority { get; set; }
 
         internal AsyncOperation() { allowSceneActivation = true; }
     }
@@ -30,7 +29,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return sceneName; } }
         public bool isLoaded { get { return handle != 0 && handle == SceneManager.active.handle; } }
-        public bool IsValid() { return handle != 0; }
     }
 
     public static class SceneManager

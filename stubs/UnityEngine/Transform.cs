@@ -41,7 +41,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -96,7 +95,7 @@ namespace UnityEngine
                     m_LocalScale = worldScale;
                 }
             }
-            if (wasActive && !gameObject.activeInHierarchy) Engine.Deactivating(gameObject, true);
+            if (wasActive && !gameObject.activeInHierarchy) Engine.Deactivating(gameObject);
             else if (!wasActive && gameObject.activeInHierarchy) Engine.Activated(gameObject);
         }
 
@@ -132,7 +131,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 

@@ -100,12 +100,6 @@ namespace UnityEngine.UI
             return false;
         }
 
-        public bool AnyTogglesOn()
-        {
-            foreach (Toggle t in Members()) if (t.isOn) return true;
-            return false;
-        }
-
         public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle t in new List<Toggle>(Members()))
