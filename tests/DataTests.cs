@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,12 +7,6 @@ using Xunit;
 /// <summary>The rules of saved progress and of the menu built from it.</summary>
 public class DataTests : GameTest
 {
-    LevelPackData Saved()
-    {
-        using (FileStream file = File.OpenRead(data + "/levelPackInfo.dat"))
-            return (LevelPackData)new BinaryFormatter().Deserialize(file);
-    }
-
     [Fact]
     public void StandardDataOpensTheFirstPackOnlyWithEveryLevelUndone()
     {
@@ -47,7 +40,7 @@ public class DataTests : GameTest
         Assert.True(Logged("Pack already unlocked."));
         Assert.True(Logged("Costume ID already in purchased list."));
 
-        LevelPackData saved = Saved();
+        LevelPackData saved = SavedPacks();
         Assert.True(saved.packEntries[0].levels[1].complete);
         Assert.False(saved.packEntries[0].locked);
         Assert.Equal(new[] { "costume.moustache" }, saved.costumeData.purchasedCostumeIDs);
@@ -63,7 +56,7 @@ public class DataTests : GameTest
         OpenPacks();
         Assert.True(Logged("Saving 3 queued purchaseables."));
         Assert.True(Logged("Couldn't save purchaseable no.such.product. Linked one not found."));
-        Assert.False(Saved().packEntries[2].locked);
+        Assert.False(SavedPacks().packEntries[2].locked);
         Assert.True(DataManager.HasCostumeBeenPurchased("costume.moustache"));
     }
 

@@ -71,6 +71,28 @@ public abstract class GameTest : IDisposable
 
     protected static void Click(string name) { Host.Click(name); }
 
+    /// <summary>Presses the mouse at one screen point, moves it through the others a frame each, and lets go.</summary>
+    protected static void Drag(Vector3 from, params Vector3[] through)
+    {
+        Input.SetMousePosition(from);
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        foreach (Vector3 point in through)
+        {
+            Input.SetMousePosition(point);
+            Engine.Step();
+        }
+        Input.SetMouseButton(0, false);
+        Engine.Step();
+    }
+
+    /// <summary>The level pack data in the offline save file.</summary>
+    protected LevelPackData SavedPacks()
+    {
+        using (FileStream file = File.OpenRead(data + "/levelPackInfo.dat"))
+            return (LevelPackData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(file);
+    }
+
     protected static bool Shown(CanvasGroup group) { return group.alpha >= 1f && group.interactable; }
 
     protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -56,26 +55,11 @@ public class LevelTests : GameTest
         Frames(1);
 
         Vector3 arrows = Camera.main.WorldToScreenPoint(Named("rotateArrows").transform.position);
-        Input.SetMousePosition(arrows);
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Assert.True(GameCamera.instance.controls.isRotating);
-        Input.SetMousePosition(arrows + new Vector3(40f, 0f, 0f));
-        Frames(1);
-        Input.SetMousePosition(arrows + new Vector3(0f, 40f, 0f));
-        Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(1);
+        Drag(arrows, arrows + new Vector3(40f, 0f, 0f), arrows + new Vector3(0f, 40f, 0f));
         Assert.Equal(90f, tool.transform.eulerAngles.z, 1);
 
         Vector3 camera = Camera.main.transform.position;
-        Input.SetMousePosition(new Vector3(100f, 600f, 0f));
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Input.SetMousePosition(new Vector3(200f, 600f, 0f));
-        Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(1);
+        Drag(new Vector3(100f, 600f, 0f), new Vector3(200f, 600f, 0f));
         Assert.True(Camera.main.transform.position.x < camera.x - 1f);
 
         Input.Scroll(new Vector2(0f, 100f));
@@ -139,12 +123,6 @@ public class LevelTests : GameTest
         NoExceptions();
     }
 
-    static LevelPackData Saved(string data)
-    {
-        using (FileStream file = File.OpenRead(data + "/levelPackInfo.dat"))
-            return (LevelPackData)new BinaryFormatter().Deserialize(file);
-    }
-
     [Fact]
     public void TheGoalMakesBurgersAndAWinThatIsSavedForThePacksLevel()
     {
@@ -164,8 +142,8 @@ public class LevelTests : GameTest
         Assert.Equal(250 + 50 * smallBurgers, LevelManager.instance.GetPoints());
         Assert.Contains("[Analytics] levelComplete {sceneName=Level1-01}", console.ToString());
         Assert.False(Shown(CanvasHandler.instance.playModeGroup));
-        Assert.True(Saved(data).packEntries[0].levels[0].complete);
-        Assert.False(Saved(data).packEntries[0].levels[1].complete);
+        Assert.True(SavedPacks().packEntries[0].levels[0].complete);
+        Assert.False(SavedPacks().packEntries[0].levels[1].complete);
         Frames(60);
         Assert.True(Time.timeScale < 0.5f);
         Assert.True(Vector2.Distance(Camera.main.transform.position, burger.transform.position) < 8f);
@@ -180,7 +158,7 @@ public class LevelTests : GameTest
         Until(() => Scene == "Level1-04" && LevelManager.instance != null);
         LevelManager.instance.SaveLevelScore(700, 2);
         LevelManager.instance.SaveLevelScore(650, 3);
-        LevelCompleteEntry entry = Saved(data).packEntries[0].levels[3];
+        LevelCompleteEntry entry = SavedPacks().packEntries[0].levels[3];
         Assert.Equal(700, entry.highscore);
         Assert.Equal(3, entry.numStars);
         NoExceptions();

@@ -76,23 +76,11 @@ public class PrototypeTests : GameTest
         Assert.True(follow.spawnableControls.activeSelf);
 
         Aim("rotateArrows");
-        Vector3 pointer = Input.mousePosition;
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Input.SetMousePosition(pointer + new Vector3(0f, 40f, 0f));
-        Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(1);
+        Drag(Input.mousePosition, Input.mousePosition + new Vector3(0f, 40f, 0f));
         Assert.Equal(22.5f, flamethrower.transform.eulerAngles.z, 3);
 
         Vector3 camera = Camera.main.transform.position;
-        Input.SetMousePosition(new Vector3(900f, 600f, 0f));
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Input.SetMousePosition(new Vector3(800f, 600f, 0f));
-        Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(1);
+        Drag(new Vector3(900f, 600f, 0f), new Vector3(800f, 600f, 0f));
         Assert.Equal(camera.x + 5f, Camera.main.transform.position.x, 3);
 
         KittyPart body = Object.FindObjectsOfType<KittyPart>().Single(p => p.name == "body");
