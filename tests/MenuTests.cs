@@ -142,7 +142,9 @@ public class MenuTests : GameTest
         Frames(1);
         Click("Play");
         CatCosmetics worn = LevelManager.instance.catController.GetComponent<CatCosmetics>();
-        Assert.True(worn.cosmeticObjects.Single(p => p.cosmeticObject == Assets.hats[1]).targetObject.activeSelf);
+        GameObject chefHat = worn.cosmeticObjects.Single(p => p.cosmeticObject == Assets.hats[1]).targetObject;
+        Assert.Same(worn.transform, chefHat.transform.parent);
+        Assert.True(chefHat.activeSelf);
         Assert.False(worn.cosmeticObjects.Single(p => p.cosmeticObject == Assets.hats[0]).targetObject.activeSelf);
         NoExceptions();
     }
