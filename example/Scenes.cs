@@ -99,7 +99,7 @@ static class Scenes
         start.tag = TagList.Respawn;
         start.cardboardBox = Make.Art("CardboardBox", start.transform).gameObject;
 
-        Make.Art("Belt", Make.Add<ConveyorMover>("Conveyor", null, 22f, -8f).transform);
+        Make.Art("Belt", Make.Add<ConveyorMover>("Conveyor", null, 22f, -8f).transform).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(4f, 0.5f);
 
         BoxCollider2D spikes = Make.Add<Spikes>("Spikes", null, -14f, -8f).gameObject.AddComponent<BoxCollider2D>();
         spikes.size = new Vector2(4f, 1f);

@@ -28,10 +28,9 @@ public class CatCosmetics : MonoBehaviour {
 		int i;
         for (i = 0; i < cosmeticObjects.Length; i++)
         {
-            // The preference key combines the asset name and its instance ID, and a stored 1 means
-            // selected. Instance IDs are not guaranteed stable between sessions, so the key
-            // depends on that ID staying the same.
-            string id = cosmeticObjects[i].cosmeticObject.name + "_" + cosmeticObjects[i].cosmeticObject.GetInstanceID();
+            // The preference key is the item's name, which stays the same between sessions, and a
+            // stored 1 means selected.
+            string id = cosmeticObjects[i].cosmeticObject.name;
             int value = PlayerPrefs.GetInt(id, 0);
             Debug.Log(cosmeticObjects[i].name + " ID: " + cosmeticObjects[i].cosmeticObject.GetInstanceID() + " " + id + " : " + value + " " + cosmeticObjects[i].targetObject);
             if (value == 1) {

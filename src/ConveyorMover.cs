@@ -12,9 +12,13 @@ public class ConveyorMover : MonoBehaviour {
         Vector3 directRay = transform.position + transform.up - transform.position;
         Debug.DrawRay(transform.position, directRay * 15, Color.yellow);
 
-        // No layer mask here, so every hit collider must carry a Rigidbody2D.
+        // No layer mask here, so colliders without a Rigidbody2D, such as the belt itself, are
+        // hit too and skipped.
         RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, directRay, 16f);
         foreach(RaycastHit2D h in hits){
+            if (h.collider.GetComponent<Rigidbody2D>() == null){
+                continue;
+            }
             // Sets the horizontal speed to -10 and keeps the vertical speed, so bodies still fall
             // while on the belt.
             h.collider.GetComponent<Rigidbody2D>().velocity = new Vector2(-10f, h.collider.GetComponent<Rigidbody2D>().velocity.y);

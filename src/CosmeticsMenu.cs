@@ -51,7 +51,7 @@ public class CosmeticsMenu : MonoBehaviour {
     {
         for(int i = 0; i < objects.Length; i++)
         {
-            string key = objects[i].name + "_" + objects[i].GetInstanceID();
+            string key = objects[i].name;
             PlayerPrefs.SetInt(key, 0);
         }
     }
@@ -116,7 +116,7 @@ public class CosmeticsMenu : MonoBehaviour {
 
             toggleComponent.isOn = false;
 
-            string key = objects[i].name + "_" + objects[i].GetInstanceID();
+            string key = objects[i].name;
 
             int value = PlayerPrefs.GetInt(key, 0);
 
@@ -173,7 +173,7 @@ public class CosmeticsMenu : MonoBehaviour {
 
         Debug.Log("SetItemSelected Object: " + currentObjectArray[index].name + " selected? " + selected);
 
-        string key = currentObjectArray[index].name + "_" + currentObjectArray[index].GetInstanceID();
+        string key = currentObjectArray[index].name;
         int value = selected ? 1 : 0;
 
 

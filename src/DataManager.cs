@@ -100,8 +100,15 @@ public static class DataManager
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + levelDataFile, FileMode.Open);
 
-            LevelData data = (LevelData)binaryFormatter.Deserialize(file);
-            file.Close();
+            LevelData data;
+            try
+            {
+                data = (LevelData)binaryFormatter.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
 
             //clear tools
             ToolManager.instance.DeleteAllTools();
@@ -199,8 +206,15 @@ public static class DataManager
                 FileStream file = File.Open(Application.persistentDataPath + levelPackDataFile, FileMode.Open);
 
 
-                LevelPackData data = (LevelPackData)binaryFormatter.Deserialize(file);
-                file.Close();
+                LevelPackData data;
+                try
+                {
+                    data = (LevelPackData)binaryFormatter.Deserialize(file);
+                }
+                finally
+                {
+                    file.Close();
+                }
 
 
                 LevelPackDataLoaded(data);
@@ -230,8 +244,8 @@ public static class DataManager
         if (MainMenu.instance)
         {
             MainMenu.instance.UpdateLoadingText("Data loaded. Moving on.");
+            MainMenu.instance.LevelPackDataLoaded(data);
         }
-        MainMenu.instance.LevelPackDataLoaded(data);
     }
 
     static void SaveQueuedPurchaseables()

@@ -101,8 +101,10 @@ public class PhysicsFromAnimation : MonoBehaviour, IParentCollider {
 	//set a timer for this body
 	public void OnCollisionEnter2D(Collision2D collision){
 		
-		// A collider without a Rigidbody2D gives a null rigidbody here, and the next line would
-		// throw.
+		// A collider without a Rigidbody2D gives a null rigidbody: there is no body to push.
+		if (collision.rigidbody == null){
+			return;
+		}
 		if (!touchingBodies.Contains(collision.rigidbody)){
 			//Body was not previously collided with
 			touchingBodies.Add(collision.rigidbody);

@@ -92,6 +92,7 @@ public class SceneManagerSingleton : MonoBehaviour {
             Debug.Log("Black faded in");
 
             asyncOp.allowSceneActivation = true;
+            yield return asyncOp;
             SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
 
             Debug.Log("Fade black out after unload");

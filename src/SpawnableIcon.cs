@@ -47,9 +47,9 @@ public class SpawnableIcon : MonoBehaviour {
         if (Input.GetMouseButtonDown(0)) {
             RaycastHit rayHit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            // The click is checked with a 3D raycast even while the icon is hidden, so spawning
-            // also works outside edit mode.
-            if (Physics.Raycast(ray, out rayHit, 100)) {
+            // The click is checked with a 3D raycast; the icon only spawns in edit mode, where it
+            // is shown.
+            if (camera.getState() == CameraFollow.GameStatesOld.Editing && Physics.Raycast(ray, out rayHit, 100)) {
                 if (rayHit.collider.gameObject == this.gameObject) {
                     dragging = true;
                     calculateNewPosition();
@@ -63,9 +63,8 @@ public class SpawnableIcon : MonoBehaviour {
             spawnable.transform.position = newPosition;
         }
 
-        // The release only counts in edit mode. Otherwise dragging stays true and the tool keeps
-        // following the mouse.
-        if(Input.GetMouseButtonUp(0) && dragging && camera.getState() == CameraFollow.GameStatesOld.Editing){
+        // The release ends the drag whatever the state has become since it started.
+        if(Input.GetMouseButtonUp(0) && dragging){
             dragging = false;
             camera.setSelectedSpawnable(spawnable);
         }

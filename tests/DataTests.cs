@@ -70,6 +70,14 @@ public class DataTests : GameTest
         OpenPacks();
         Assert.True(Logged("Loading old file."));
         Assert.True(DataManager.GetCurrentLevelPackData().packEntries[0].levels[0].complete);
+
+        // Loaded where there is no main menu, the data is kept all the same.
+        LevelPackData menuData = DataManager.GetCurrentLevelPackData();
+        Engine.Reset();
+        Start("GooglePlayTesting01");
+        DataManager.LoadLevelPackData();
+        Assert.NotSame(menuData, DataManager.GetCurrentLevelPackData());
+        Assert.True(DataManager.GetCurrentLevelPackData().packEntries[0].levels[0].complete);
     }
 
     static LevelButtonUIElements Button(string label)

@@ -107,6 +107,9 @@ public class EffectsTests : GameTest
         Rigidbody2D slowFall = Ball(new Vector3(-13f, -7f, 0f), new Vector2(0f, -2f));
         Rigidbody2D onPlank = Ball(new Vector3(14f, 4f, 0f), new Vector2(1f, 0f));
         Ball(new Vector3(-14f, 6f, 0f), new Vector2(0f, -3f));
+        // A loose part of an animated object meets a wall with no body of its own.
+        Ball(new Vector3(30f, 0f, 0f), Vector2.zero).transform.SetParent(new GameObject("Swing").AddComponent<PhysicsFromAnimation>().transform);
+        new GameObject("Wall").AddComponent<BoxCollider2D>().transform.position = new Vector3(30f, 0f, 0f);
         Frames(10);
 
         Assert.Equal(-10f, onBelt.velocity.x);

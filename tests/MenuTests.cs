@@ -129,7 +129,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, Object.FindObjectsOfType<CosmeticItemUIElements>().Length);
 
         Click("Chef Hat");
-        Assert.Equal(1, PlayerPrefs.GetInt("Chef Hat_" + Assets.hats[1].GetInstanceID()));
+        Assert.Equal(1, PlayerPrefs.GetInt("Chef Hat"));
         CatCosmetics preview = Named("PreviewCat").GetComponent<CatCosmetics>();
         Assert.True(preview.cosmeticObjects.Single(p => p.cosmeticObject == Assets.hats[1]).targetObject.activeSelf);
 
@@ -147,5 +147,14 @@ public class MenuTests : GameTest
         Assert.True(chefHat.activeSelf);
         Assert.False(worn.cosmeticObjects.Single(p => p.cosmeticObject == Assets.hats[0]).targetObject.activeSelf);
         NoExceptions();
+
+        // The next session's engine gives the assets other instance IDs; the choice is still worn.
+        Engine.Reset();
+        ScriptableObject.CreateInstance<CosmeticObject>();
+        Start("Level1-01");
+        Frames(1);
+        Click("Play");
+        worn = LevelManager.instance.catController.GetComponent<CatCosmetics>();
+        Assert.True(worn.cosmeticObjects.Single(p => p.cosmeticObject == Assets.hats[1]).targetObject.activeSelf);
     }
 }

@@ -37,7 +37,17 @@ public class PrototypeTests : GameTest
         // The head falls ahead of the body on the goal's line, so it becomes a small burger with blood.
         Object.FindObjectsOfType<KittyPart>().Single(p => p.name == "head").transform.position = manager.levelB.transform.position + new Vector3(0f, 3f, 0f);
 
+        // A tool is held from the icon while the kitty wins; letting go still drops it.
+        Aim("FlameIcon");
+        Input.SetMouseButton(0, true);
+        Frames(1);
         Until(() => follow.getState() == CameraFollow.GameStatesOld.Win);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+        Vector3 dropped = Find<FlamethrowerOld>().transform.position;
+        Input.SetMousePosition(new Vector3(900f, 500f, 0f));
+        Frames(1);
+        Assert.Equal(dropped, Find<FlamethrowerOld>().transform.position);
         Assert.NotNull(Named("BigCatBurger"));
         Assert.Contains(Object.FindObjectsOfType<GameObject>(), go => go.name == "BloodSplat(Clone)");
         Until(() => follow.nextButton.enabled);
@@ -90,6 +100,10 @@ public class PrototypeTests : GameTest
         Frames(1);
         Assert.True(Find<Instructions>().GetComponent<Renderer>().enabled);
         Assert.True(Named("PlayingBadge").GetComponent<Image>().enabled);
+        // The icon is hidden in play, and a click where it sits spawns nothing.
+        Aim("FlameIcon");
+        Tap();
+        Assert.Single(Object.FindObjectsOfType<FlamethrowerOld>());
         Click("EditPlay");
         Frames(1);
         Assert.Equal(CameraFollow.GameStatesOld.Editing, follow.getState());
