@@ -40,7 +40,7 @@ namespace UnityEngine
         static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static List<Action> later = new List<Action>();
         static int building;
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, bool, Type), MethodInfo> methods = new Dictionary<(Type, string, bool, Type), MethodInfo>();
 
         internal static void Register(GameObject go) { gameObjects.Add(go); }
         internal static void Register(Component c) { components.Add(c); }
@@ -136,8 +136,7 @@ namespace UnityEngine
                 foreach (GameObject go in gameObjects) if (Live(go)) found.Add(go);
                 return found;
             }
-            foreach (Component c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c) && Live(c.gameObject)) found.Add(c);
+            foreach (Component c in LiveComponents<Component>()) if (type.IsInstanceOfType(c)) found.Add(c);
             return found;
         }
 
@@ -149,12 +148,10 @@ namespace UnityEngine
 
         // ---- lifetime ----
 
-        internal static void ComponentAdded(Component c) { Activate(c); }
-
         internal static void Activate(Component c)
         {
             GameObject go = c.gameObject;
-            if (c.destroyed || go == null || go.destroyed || go.IsAsset || !go.activeInHierarchy) return;
+            if (c.destroyed || !Live(go)) return;
             if (building > 0) { pending.Add(c); return; }
             MonoBehaviour mb = c as MonoBehaviour;
             if (!c.awoken)
@@ -335,7 +332,7 @@ namespace UnityEngine
         internal static bool Call(object target, string name, object argument, bool hasArgument, out object result)
         {
             result = null;
-            MethodInfo method = FindMethod(target.GetType(), name, hasArgument ? argument : null, hasArgument);
+            MethodInfo method = FindMethod(target.GetType(), name, argument, hasArgument);
             if (method == null) return false;
             try
             {
@@ -350,7 +347,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, object argument, bool hasArgument)
         {
-            string key = type.FullName + ":" + name + ":" + (hasArgument ? (argument == null ? "null" : argument.GetType().FullName) : "-");
+            (Type, string, bool, Type) key = (type, name, hasArgument, hasArgument && argument != null ? argument.GetType() : null);
             MethodInfo found;
             if (methods.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object) && found == null; t = t.BaseType)
@@ -505,7 +502,7 @@ namespace UnityEngine
                 Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 go.Attach(copy);
                 map[c] = copy;
-                ComponentAdded(copy);
+                Activate(copy);
             }
             foreach (Transform child in source.transform.children)
                 if (!child.destroyed) CloneHierarchy(child.gameObject, go, map);

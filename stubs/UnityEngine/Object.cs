@@ -89,8 +89,6 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public enum Space { World, Self }
 
     public sealed class GameObject : Object
@@ -163,7 +161,7 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            Engine.ComponentAdded(c);
+            Engine.Activate(c);
             return c;
         }
 
@@ -205,7 +203,7 @@ namespace UnityEngine
         {
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             foreach (Component c in t.gameObject.components) if (!c.destroyed && c is T) found.Add((T)(object)c);
-            foreach (Transform child in t.children.ToArray()) if (!child.destroyed) Collect(child, includeInactive, found);
+            foreach (Transform child in t.children) if (!child.destroyed) Collect(child, includeInactive, found);
         }
 
         public T GetComponentInParent<T>()
@@ -216,21 +214,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-
-        /// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Component c in components.ToArray())
-            {
-                MonoBehaviour b = c as MonoBehaviour;
-                if (b != null && !b.destroyed) received |= Engine.Send(b, methodName, value, value != null);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
@@ -252,9 +235,7 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
@@ -262,8 +243,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 
         // Engine-side hooks for the stand-in's own components.
         internal virtual void OnAwakeInternal() { }

@@ -98,7 +98,7 @@ namespace UnityEngine
                 float m = mass;
                 linearVelocity += (Physics2D.gravity * m_GravityScale + force / m) * dt;
                 linearVelocity *= 1f / (1f + dt * m_Drag);
-                spin += torque / Inertia() * Mathf.Rad2Deg * dt;
+                if (torque != 0f) spin += torque / Inertia() * Mathf.Rad2Deg * dt;
                 spin *= 1f / (1f + dt * m_AngularDrag);
                 transform.position += (Vector3)(linearVelocity * dt);
                 if (spin != 0f) transform.rotation = Quaternion.Euler(0f, 0f, spin * dt) * transform.rotation;
@@ -368,11 +368,11 @@ namespace UnityEngine
                     Collider2D a = all[i], b = all[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || (ra != null && ReferenceEquals(ra, rb))) continue;
-                    if (ignored.Contains(Key(a, b))) continue;
+                    long key = Key(a, b);
+                    if (ignored.Contains(key)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !Dynamic(ra) && !Dynamic(rb)) continue;
                     if (!a.Overlaps(b)) continue;
-                    long key = Key(a, b);
                     now[key] = new[] { a, b };
                     Report(a, b, trigger, touching.ContainsKey(key) ? "Stay" : "Enter");
                 }
@@ -452,7 +452,6 @@ namespace UnityEngine
             Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
             Vector3 h = size * 0.5f;
             float enter = 0f, exit = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z, hi = i == 0 ? h.x : i == 1 ? h.y : h.z;
@@ -462,7 +461,7 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (-hi - oi) / di, t2 = (hi - oi) / di;
-                if (Math.Min(t1, t2) > enter) { enter = Math.Min(t1, t2); axis = i; }
+                if (Math.Min(t1, t2) > enter) enter = Math.Min(t1, t2);
                 exit = Math.Min(exit, Math.Max(t1, t2));
             }
             if (enter > exit) return false;

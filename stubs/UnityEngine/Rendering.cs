@@ -100,7 +100,6 @@ namespace UnityEngine
     {
         public Shader shader;
         public Color color = Color.white;
-        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
         public Material(Shader shader) { this.shader = shader; }
 
@@ -108,14 +107,14 @@ namespace UnityEngine
         {
             shader = source.shader;
             color = source.color;
-            foreach (KeyValuePair<string, object> p in source.properties) properties[p.Key] = p.Value;
             name = source.name;
         }
 
-        public void SetTexture(string name, Texture value) { properties["tex:" + name] = value; }
-        public void SetTextureOffset(string name, Vector2 value) { properties["offset:" + name] = value; }
-        public void SetTextureScale(string name, Vector2 value) { properties["scale:" + name] = value; }
-        public void SetFloat(string name, float value) { properties["float:" + name] = value; }
+        // Nothing here draws, so texture and shader settings are not kept.
+        public void SetTexture(string name, Texture value) { }
+        public void SetTextureOffset(string name, Vector2 value) { }
+        public void SetTextureScale(string name, Vector2 value) { }
+        public void SetFloat(string name, float value) { }
     }
 
     public class Renderer : Component

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal string sceneName;
-        internal bool ready;
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; }
@@ -43,7 +42,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads the scene at the start of the next frame.</summary>
         public static void LoadScene(string sceneName)
         {
-            loads.Add(new AsyncOperation { sceneName = sceneName, ready = true, progress = 0.9f });
+            loads.Add(new AsyncOperation { sceneName = sceneName, progress = 0.9f });
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -67,9 +66,8 @@ namespace UnityEngine.SceneManagement
         {
             foreach (AsyncOperation op in loads.ToArray())
             {
-                if (!op.ready)
+                if (op.progress < 0.9f)
                 {
-                    op.ready = true;
                     op.progress = 0.9f;
                 }
                 else if (op.allowSceneActivation)
