@@ -24,7 +24,7 @@ static class Assets
 
     internal static void Create()
     {
-        Make.blank = Sprite.Create(new Texture2D(1, 1) { name = "blank" }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+        Make.blank = Make.Sprite("blank");
         backgroundTexture = new Texture2D(1024, 512) { name = "background" };
         starsTexture = new Texture2D(512, 512) { name = "stars" };
         titleMusic = Make.Clip("title", 8f);
@@ -238,7 +238,7 @@ static class Assets
             Chainsaw saw = go.AddComponent<Chainsaw>();
             saw.chainsawSprite = Make.Art("sprite", go.transform);
             saw.spriteA = Make.blank;
-            saw.spriteB = Sprite.Create(new Texture2D(1, 1) { name = "blankB" }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+            saw.spriteB = Make.Sprite("blankB");
             go.AddComponent<ChainsawCollision>();
         });
         scissorFist = Make.Prefab("ScissorFist", go =>

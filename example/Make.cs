@@ -11,6 +11,12 @@ static class Make
 {
     internal static Sprite blank;
 
+    /// <summary>A blank one-pixel sprite under its own name.</summary>
+    internal static Sprite Sprite(string name)
+    {
+        return UnityEngine.Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+    }
+
     internal static GameObject Go(string name, Transform parent = null, float x = 0f, float y = 0f)
     {
         GameObject go = new GameObject(name);

@@ -306,7 +306,7 @@ static class Scenes
         follow.retryButton = Make.Picture("RetryImage", ui, false);
         follow.nextButton = Make.Picture("NextImage", ui, false);
         follow.playSprite = Make.blank;
-        follow.stopSprite = Sprite.Create(new Texture2D(1, 1) { name = "stop" }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+        follow.stopSprite = Make.Sprite("stop");
         Button editPlay = Make.Button("EditPlay", ui, "Play / Edit");
         editPlay.onClick.AddPersistentListener(follow, "editPlayButton", editPlay.gameObject);
         follow.editPlayImage = editPlay.GetComponent<Image>();
@@ -344,8 +344,8 @@ static class Scenes
         PrototypeButton("NextButton3D", "next", 144f);
 
         Button drag = Make.Button("DragFlamethrower", ui, "Flamethrower");
-        drag.gameObject.AddComponent<DragFlamethrower>().spawnablePrefab = Assets.flamethrowerOld;
-        DragFlamethrower dragger = drag.GetComponent<DragFlamethrower>();
+        DragFlamethrower dragger = drag.gameObject.AddComponent<DragFlamethrower>();
+        dragger.spawnablePrefab = Assets.flamethrowerOld;
         drag.onClick.AddPersistentListener(dragger, "PointerDown");
         drag.onClick.AddPersistentListener(dragger, "Drag");
         drag.onClick.AddPersistentListener(dragger, "PointerUp");

@@ -66,7 +66,6 @@ public class DataTests : GameTest
         OpenPacks();
         DataManager.LevelComplete(1, 1);
         Engine.Reset();
-        Application.persistentDataPath = data;
         OpenPacks();
         Assert.True(Logged("Loading old file."));
         Assert.True(DataManager.GetCurrentLevelPackData().packEntries[0].levels[0].complete);
@@ -80,11 +79,6 @@ public class DataTests : GameTest
         Assert.True(DataManager.GetCurrentLevelPackData().packEntries[0].levels[0].complete);
     }
 
-    static LevelButtonUIElements Button(string label)
-    {
-        return Object.FindObjectsOfType<LevelButtonUIElements>().Single(b => b.levelText.text == label);
-    }
-
     [Fact]
     public void ALevelOpensWhenTheOneBeforeIsDoneAndShowsItsStars()
     {
@@ -96,10 +90,10 @@ public class DataTests : GameTest
         Click("Kitchen");
         Until(() => Shown(MainMenu.instance.levelSelection));
 
-        Assert.Equal(new[] { true, true, true, false }, new[] { "1 - 1", "1 - 2", "1 - 3", "1 - 4" }.Select(l => Button(l).GetComponent<Button>().interactable).ToArray());
-        Assert.Equal(new[] { true, false, false }, new[] { Button("1 - 1").star1, Button("1 - 1").star2, Button("1 - 1").star3 }.Select(s => s.enabled).ToArray());
-        Assert.True(Button("1 - 2").star3.enabled);
-        Assert.False(Button("1 - 3").star1.enabled);
+        Assert.Equal(new[] { true, true, true, false }, new[] { "1 - 1", "1 - 2", "1 - 3", "1 - 4" }.Select(l => LevelButton(l).GetComponent<Button>().interactable).ToArray());
+        Assert.Equal(new[] { true, false, false }, new[] { LevelButton("1 - 1").star1, LevelButton("1 - 1").star2, LevelButton("1 - 1").star3 }.Select(s => s.enabled).ToArray());
+        Assert.True(LevelButton("1 - 2").star3.enabled);
+        Assert.False(LevelButton("1 - 3").star1.enabled);
 
         DataManager.PurchaseLevelPack(3);
         for (int level = 1; level <= 6; level++) DataManager.LevelComplete(3, level);
@@ -107,7 +101,7 @@ public class DataTests : GameTest
         Until(() => Shown(MainMenu.instance.packSelection));
         Click("Space Station");
         Until(() => Shown(MainMenu.instance.levelSelection));
-        Assert.True(Button("3 - 6").GetComponent<Button>().interactable == false);
-        Assert.True(Button("3 - 5").GetComponent<Button>().interactable);
+        Assert.True(LevelButton("3 - 6").GetComponent<Button>().interactable == false);
+        Assert.True(LevelButton("3 - 5").GetComponent<Button>().interactable);
     }
 }

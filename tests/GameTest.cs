@@ -86,11 +86,11 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
-    /// <summary>The level pack data in the offline save file.</summary>
-    protected LevelPackData SavedPacks()
+    /// <summary>The level pack data in a save file, the offline one unless named.</summary>
+    protected LevelPackData SavedPacks(string file = "levelPackInfo.dat")
     {
-        using (FileStream file = File.OpenRead(data + "/levelPackInfo.dat"))
-            return (LevelPackData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(file);
+        using (FileStream stream = File.OpenRead(Path.Combine(data, file)))
+            return (LevelPackData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
     }
 
     protected static bool Shown(CanvasGroup group) { return group.alpha >= 1f && group.interactable; }
@@ -133,6 +133,21 @@ public abstract class GameTest : IDisposable
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
         Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
     }
+    /// <summary>Places a tool from its toolbar button at a point of the world, and gives it.</summary>
+    protected GameObject Place(string button, Vector3 at)
+    {
+        Point(at);
+        Click(button);
+        GameObject tool = GameCamera.instance.controls.currentSpawnable;
+        Tap();
+        return tool;
+    }
+
+    protected static LevelButtonUIElements LevelButton(string label)
+    {
+        return UnityEngine.Object.FindObjectsOfType<LevelButtonUIElements>().Single(b => b.levelText.text == label);
+    }
+
     protected static void Frames(int count) { Engine.Run(count); }
     protected bool Logged(string text) { return log.Any(line => line.Contains(text)); }
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

@@ -48,10 +48,7 @@ public class LevelTests : GameTest
     public void EditControlsTurnToolsByTheirArrowsPanAndZoomWithinLimits()
     {
         Start("Level1-01");
-        Point(new Vector3(5f, 0f, 0f));
-        Click("ChainsawButton");
-        GameObject tool = GameCamera.instance.controls.currentSpawnable;
-        Tap();
+        GameObject tool = Place("ChainsawButton", new Vector3(5f, 0f, 0f));
         Frames(1);
 
         Vector3 arrows = Camera.main.WorldToScreenPoint(Named("rotateArrows").transform.position);
@@ -80,9 +77,7 @@ public class LevelTests : GameTest
         CatController cat = LevelManager.instance.catController;
         CatPart head = cat.head.GetComponent<CatPart>();
         head.fullyRoasted = 10f;
-        Point(new Vector3(cat.head.transform.position.x, 2.5f, 0f));
-        Click("FlamethrowerButton");
-        Tap();
+        Place("FlamethrowerButton", new Vector3(cat.head.transform.position.x, 2.5f, 0f));
 
         Click("Play");
         Assert.Equal(GameStates.Playing, LevelManager.instance.state);
@@ -179,12 +174,8 @@ public class LevelTests : GameTest
     public void TheToolLayoutIsSavedAndLoaded()
     {
         Start("Level1-01");
-        Point(new Vector3(3f, 0f, 0f));
-        Click("FlamethrowerButton");
-        Tap();
-        Point(new Vector3(-3f, 1f, 0f));
-        Click("ChainsawButton");
-        Tap();
+        Place("FlamethrowerButton", new Vector3(3f, 0f, 0f));
+        Place("ChainsawButton", new Vector3(-3f, 1f, 0f));
         GameObject chainsaw = GameCamera.instance.controls.currentSpawnable;
         chainsaw.transform.rotation = Quaternion.Euler(0f, 0f, 45f);
         DataManager.SaveLevelData();

@@ -12,11 +12,6 @@ public class MenuTests : GameTest
         return Object.FindObjectsOfType<LevelPackEntryUIElements>().Single(p => p.packText.text == name);
     }
 
-    static Button Level(string label)
-    {
-        return Object.FindObjectsOfType<LevelButtonUIElements>().Single(b => b.levelText.text == label).GetComponent<Button>();
-    }
-
     [Fact]
     public void SignedInPlayLoadsTheCloudSaveAndOpensAPacksLevel()
     {
@@ -30,8 +25,8 @@ public class MenuTests : GameTest
         Click("Kitchen");
         Until(() => Shown(MainMenu.instance.levelSelection));
         Assert.Equal(15, Object.FindObjectsOfType<LevelButtonUIElements>().Length);
-        Assert.True(Level("1 - 1").interactable);
-        Assert.False(Level("1 - 2").interactable);
+        Assert.True(LevelButton("1 - 1").GetComponent<Button>().interactable);
+        Assert.False(LevelButton("1 - 2").GetComponent<Button>().interactable);
 
         Click("1 - 1");
         Assert.Equal(1, SceneManagerSingleton.GetCurrentPackNumber());

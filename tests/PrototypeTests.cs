@@ -21,8 +21,7 @@ public class PrototypeTests : GameTest
 
     static void Aim(string name)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(Named(name).transform.position);
-        Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+        Point(Named(name).transform.position);
     }
 
     [Fact]

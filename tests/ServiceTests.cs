@@ -33,8 +33,7 @@ public class ServiceTests : GameTest
         Frames(3);
         Assert.False(PlayerPrefs.HasKey("kept"));
         Assert.False(File.Exists(data + "/levelPackInfo.dat"));
-        byte[] cloud = File.ReadAllBytes(Path.Combine(data, "savedgames", "levelPackCompletion"));
-        LevelPackData reset = (LevelPackData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(new MemoryStream(cloud));
+        LevelPackData reset = SavedPacks(Path.Combine("savedgames", "levelPackCompletion"));
         Assert.Empty(reset.costumeData.purchasedCostumeIDs);
 
         Click("Log Out");

@@ -5,15 +5,6 @@ using Xunit;
 /// <summary>The tools and the cat in play mode.</summary>
 public class ToolTests : GameTest
 {
-    GameObject Place(string button, Vector3 at)
-    {
-        Point(at);
-        Click(button);
-        GameObject tool = GameCamera.instance.controls.currentSpawnable;
-        Tap();
-        return tool;
-    }
-
     [Fact]
     public void TheScissorFistPunchesAtAPartInItsLineAndResets()
     {
