@@ -123,6 +123,12 @@ public class CosmeticsMenu : MonoBehaviour {
             if (value == 1)
             {
                 Debug.Log("Object selected, picking this button: " + objects[i].name);
+                // Out of the group while it is turned on, so the previous category's toggles,
+                // still there until the end of the frame, are not turned off and deselected. Its
+                // listener saves the same choice again.
+                toggleComponent.group = null;
+                toggleComponent.isOn = true;
+                toggleComponent.group = itemToggleGroup;
             }
 
             if(objects[i].purchaseableIndex != -1)
@@ -168,16 +174,16 @@ public class CosmeticsMenu : MonoBehaviour {
 
         if (selected)
         {
-            SetPlayerPrefsToFalse(currentObjectArray);
+            SetPlayerPrefsToFalse(objects);
         }
 
-        Debug.Log("SetItemSelected Object: " + currentObjectArray[index].name + " selected? " + selected);
+        Debug.Log("SetItemSelected Object: " + objects[index].name + " selected? " + selected);
 
-        string key = currentObjectArray[index].name;
+        string key = objects[index].name;
         int value = selected ? 1 : 0;
 
 
-        Debug.Log("InstanceID: " + currentObjectArray[index].GetInstanceID() + " " + key + " : " + value);
+        Debug.Log("InstanceID: " + objects[index].GetInstanceID() + " " + key + " : " + value);
 
         PlayerPrefs.SetInt(key, value);
         PlayerPrefs.SetInt(cosmeticsSetKey, 1);

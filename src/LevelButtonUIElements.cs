@@ -29,9 +29,12 @@ public class LevelButtonUIElements : MonoBehaviour
     {
         // Shown as pack and level, e.g. "2 - 7".
         levelText.text = packNum + " - " + level.levelNum;
-        // Stars are only ever switched on here, never off, so a button reused for an incomplete
-        // level keeps any stars it showed before.
+        // Every star is switched off first, so a button reused for another level shows only that
+        // level's stars.
         levelOverlay.enabled = false;
+        star1.enabled = false;
+        star2.enabled = false;
+        star3.enabled = false;
         bool levelComplete = level.complete;
         if (levelComplete)
         {

@@ -22,10 +22,12 @@ public class SceneManagerSingleton : MonoBehaviour {
     // Used for singleton behaviour
     void Awake()
     {        
-        // If an instance of this does not exist, it is set to this one.
+        // If an instance of this does not exist, it is set to this one, and it outlives the scene
+        // it loads from, so its loading coroutine and fade group carry on into the next scene.
         if (instance == null)
         {
             instance = this;
+            DontDestroyOnLoad(gameObject);
         }
         else
         {

@@ -48,4 +48,16 @@ public class BootTests : GameTest
         Frames(60);
         Assert.Equal("Level1-01", Scene);
     }
+
+    [Fact]
+    public void ASceneManagerWithNothingElseToKeepItLoadsTheNextScene()
+    {
+        Start("LoadingScreen01");
+        SceneManagerSingleton manager = new GameObject("SceneManager").AddComponent<SceneManagerSingleton>();
+        manager.blackFadeGroup = manager.gameObject.AddComponent<CanvasGroup>();
+        SceneManagerSingleton.AttemptToLoadScene("Level1-01");
+        Loaded("Level1-01");
+        Assert.Same(manager, SceneManagerSingleton.instance);
+        NoExceptions();
+    }
 }
