@@ -69,7 +69,6 @@ static class Assets
         sceneManager = Make.Prefab("SceneManager", go =>
         {
             SceneManagerSingleton manager = go.AddComponent<SceneManagerSingleton>();
-            go.AddComponent<DontDestroyOnLoad>();
             manager.blackFadeGroup = Make.Group("BlackFade", go.transform, 0f);
         });
         toolManager = Make.Prefab("ToolManager", go =>
