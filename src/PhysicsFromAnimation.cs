@@ -64,10 +64,10 @@ public class PhysicsFromAnimation : MonoBehaviour, IParentCollider {
 			
 			//the collider still exists
 			Vector3 prevPos = previousPosition[i];
-			Vector3 curPos = touchingBodies[i].transform.position;
+			Vector3 curPos = transform.position;
 			
-			// How far the body moved since the last frame. The push is this distance times
-			// inheritMultiplier, so 0.01 at 1500 gives 15.
+			// How far the animated object moved since the last frame. The push is this distance
+			// times inheritMultiplier, so 0.01 at 1500 gives 15.
 			Vector3 dir = curPos - prevPos;
 			
 			Debug.DrawRay(touchingBodies[i].transform.position, dir, Color.red);
@@ -108,7 +108,7 @@ public class PhysicsFromAnimation : MonoBehaviour, IParentCollider {
 		if (!touchingBodies.Contains(collision.rigidbody)){
 			//Body was not previously collided with
 			touchingBodies.Add(collision.rigidbody);
-			previousPosition.Add(collision.rigidbody.transform.position);
+			previousPosition.Add(transform.position);
 			timeSinceCollision.Add(0f);
 		} else {
 			//Body was already collided with

@@ -105,18 +105,23 @@ public class EffectsTests : GameTest
         onBelt.gravityScale = 1f;
         Rigidbody2D fastFall = Ball(new Vector3(-14f, -7f, 0f), new Vector2(0f, -10f));
         Rigidbody2D slowFall = Ball(new Vector3(-13f, -7f, 0f), new Vector2(0f, -2f));
-        Rigidbody2D onPlank = Ball(new Vector3(14f, 4f, 0f), new Vector2(1f, 0f));
+        Rigidbody2D onPlank = Ball(new Vector3(14f, 4f, 0f), Vector2.zero);
         Ball(new Vector3(-14f, 6f, 0f), new Vector2(0f, -3f));
         // A loose part of an animated object meets a wall with no body of its own.
         Ball(new Vector3(30f, 0f, 0f), Vector2.zero).transform.SetParent(new GameObject("Swing").AddComponent<PhysicsFromAnimation>().transform);
         new GameObject("Wall").AddComponent<BoxCollider2D>().transform.position = new Vector3(30f, 0f, 0f);
-        Frames(10);
+        // The platform slides right as well as turning: the ball resting on it is carried along.
+        for (int frame = 0; frame < 10; frame++)
+        {
+            Named("SpinningPlatform").transform.position += new Vector3(0.01f, 0f, 0f);
+            Frames(1);
+        }
 
         Assert.Equal(-10f, onBelt.velocity.x);
         Assert.True(onBelt.velocity.y < 0f);
         Assert.True(fastFall.isKinematic);
         Assert.False(slowFall.isKinematic);
-        Assert.True(onPlank.velocity.x > 1.5f);
+        Assert.True(onPlank.velocity.x > 1f, "carried at " + onPlank.velocity.x);
         Assert.True(Named("TrapDoor").GetComponent<Animator>().GetBool("Trigger"));
         Assert.NotNull(Named("Volume").GetComponent<ChildCollider>());
         NoExceptions();
