@@ -27,9 +27,7 @@ public static class AdHelper
             } else {
                 options.resultCallback = callbackHandler;
             }
-            string place;
-            place = "rewardedVideo";
-            Advertisement.Show(place, options);
+            Advertisement.Show("rewardedVideo", options);
         }
     }
 
