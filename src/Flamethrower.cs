@@ -28,9 +28,9 @@ public class Flamethrower : PlaceableTool {
     if(LevelManager.instance.state == GameStates.Playing) {
       if(Input.GetKey (KeyCode.Space) || LevelManager.instance.flameOn) {
         // The particle position cancels out, so this is simply transform.up, the firing direction.
-        Vector3 origin = particles.transform.position + transform.up - particles.transform.position;
-        Debug.DrawRay (particles.transform.position, origin * 8, Color.red);
-        RaycastHit2D[] hit2Ds = Physics2D.RaycastAll (transform.position, origin, 8, kittenMask);
+        Vector3 direction = particles.transform.position + transform.up - particles.transform.position;
+        Debug.DrawRay (particles.transform.position, direction * 8, Color.red);
+        RaycastHit2D[] hit2Ds = Physics2D.RaycastAll (transform.position, direction, 8, kittenMask);
         foreach(RaycastHit2D hit2D in hit2Ds) {
           // Force falls off inversely with distance; at 2 units with multiplier 1 it is 50, and it
           // grows very large as distance nears zero.

@@ -11,6 +11,6 @@ namespace Com.Google.Android.Gms.Common.Api
 
     public interface ResultCallback<R> where R : Result
     {
-        void onResult(R arg_Result_1);
+        void onResult(R result);
     }
 }
